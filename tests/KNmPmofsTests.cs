@@ -35,12 +35,14 @@ namespace AppServerClient.Tests
         }
 
         [Fact]
-        public void ProgramLogin_DevuelveElUsuarioYRechazaElVacio()
+        public void ProgramLogin_DevuelveElUsuarioYRechazaElVacioOSinServidor()
         {
             Conectado();
             Assert.Equal(new object[] { "ana" }, salida);
             Assert.Equal(1, cliente.ProgramLogin(new object[] { "" }, out salida, out error));
             Assert.Equal("Usuario no válido", error);
+            host.Abort();
+            Assert.Equal(1, cliente.ProgramLogin(new object[] { "ana" }, out salida, out error));
         }
 
         [Fact]
@@ -111,6 +113,8 @@ namespace AppServerClient.Tests
             Assert.Equal(new object[] { 2 }, salida);
             Assert.Equal(0, cliente.Progreso(new object[] { "" }, out salida, out error));
             Assert.Equal(new object[] { 100 }, salida);
+            host.Abort();
+            Assert.Equal(1, cliente.Procesar(new object[] { "a" }, out salida, out error));
         }
 
         [Fact]
@@ -139,12 +143,18 @@ namespace AppServerClient.Tests
         }
 
         [Fact]
-        public void ConexionCaida_EjecutarSQLReconectaYGenericNo()
+        public void ConexionCaida_ReconectaSinRepetirLaLlamada()
         {
             Conectado();
+            Midas.IAppServer midas = cliente;
+            int cuenta;
             CaeLaConexion();
+            Assert.Throws<COMException>(() => cliente.EjecutarSQL(new object[] { "SELECT 1" }, out salida, out error));
             Assert.Equal(0, cliente.EjecutarSQL(new object[] { "SELECT 1" }, out salida, out error));
             Assert.Equal(new object[] { "ana", null, "SELECT 1" }, salida);
+            CaeLaConexion();
+            Assert.Throws<COMException>(() => midas.AS_ApplyUpdates("dspCaida", new byte[] { 1 }, 0, out cuenta, ref ownerData));
+            Assert.DoesNotContain("dspCaida", (string)midas.AS_GetProviderNames());
             CaeLaConexion();
             Assert.Throws<COMException>(() => cliente.Generic(new object[] { "a" }, out salida));
         }

@@ -11,7 +11,7 @@ namespace KactusDiscovery
         // valueA: servidor (equipo, o equipo:puerto); valueB: nombre del servicio
         public ServiceWrapper(string valueA, string valueB)
         {
-            var binding = new NetTcpBinding(SecurityMode.None);
+            var binding = new NetTcpBinding(SecurityMode.Transport);
             var factory = new ChannelFactory<T>(binding, new EndpointAddress("net.tcp://" + valueA + "/" + valueB));
             Channel = factory.CreateChannel();
         }

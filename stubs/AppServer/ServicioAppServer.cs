@@ -33,7 +33,7 @@ namespace AppServer
         public static ServiceHost Abrir(int puerto)
         {
             var host = new ServiceHost(typeof(ServicioAppServer));
-            host.AddServiceEndpoint(typeof(IAppServerService), new NetTcpBinding(SecurityMode.None), "net.tcp://localhost:" + puerto + "/KNmPmofs");
+            host.AddServiceEndpoint(typeof(IAppServerService), new NetTcpBinding(SecurityMode.Transport), "net.tcp://localhost:" + puerto + "/KNmPmofs");
             host.Open();
             return host;
         }

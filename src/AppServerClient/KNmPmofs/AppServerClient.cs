@@ -63,17 +63,10 @@ namespace AppServerClient
 
                 return result;
             }
-            catch (TimeoutException)
+            catch (TimeoutException ex)
             {
                 InicializaServer();
-                var result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-
-                if (result == null)
-                {
-                    return DBNull.Value;
-                }
-
-                return result;
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -288,13 +281,13 @@ namespace AppServerClient
             {
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException ex)
             {
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (Exception ex)
             {
@@ -487,14 +480,10 @@ namespace AppServerClient
                 pDataOUT = out1;
                 return result;
             }
-            catch (TimeoutException)
+            catch (TimeoutException ex)
             {
                 InicializaServer();
-                var in1 = (object[])pDataIN;
-                object[] out1;
-                var result = com.EjecutarSQL(in1, out out1, out pStError);
-                pDataOUT = out1;
-                return result;
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {
@@ -556,13 +545,13 @@ namespace AppServerClient
             {
                 pDataOut = 0;
                 pStError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException ex)
             {
                 pDataOut = 0;
                 pStError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (Exception ex)
             {
