@@ -8,11 +8,11 @@ namespace KactusDiscovery
     {
         public T Channel { get; private set; }
 
-        // valueA: servidor (equipo, o equipo:puerto); valueB: nombre del servicio
-        public ServiceWrapper(string valueA, string valueB)
+        // servidor: equipo, o equipo:puerto; servicio: nombre del servicio
+        public ServiceWrapper(string servidor, string servicio)
         {
             var binding = new NetTcpBinding(SecurityMode.Transport);
-            var factory = new ChannelFactory<T>(binding, new EndpointAddress("net.tcp://" + valueA + "/" + valueB));
+            var factory = new ChannelFactory<T>(binding, new EndpointAddress("net.tcp://" + servidor + "/" + servicio));
             Channel = factory.CreateChannel();
         }
     }

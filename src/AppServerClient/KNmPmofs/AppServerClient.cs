@@ -16,8 +16,8 @@ namespace AppServerClient
         object g_data_in;
         object g_data_out;
         string g_Txterror;
-        string g_valueA;
-        string g_valueB;
+        string g_servidor;
+        string g_servicio;
 
         public KNmPmofs()
         { }
@@ -25,7 +25,7 @@ namespace AppServerClient
 
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_servidor, g_servicio);
 
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
             {
@@ -562,12 +562,12 @@ namespace AppServerClient
         /***********************************************************/
         /* OBJECT METHOD                                           */
         /***********************************************************/
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string servidor, string servicio)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_servidor = servidor;
+            g_servicio = servicio;
 
-            com = new ServiceWrapper<IAppServerService>(valueA, valueB).Channel;
+            com = new ServiceWrapper<IAppServerService>(servidor, servicio).Channel;
         }
         void OnChannelFaulted(object sender, EventArgs e)
         {

@@ -6,7 +6,7 @@ namespace AppServerClient
     [ComVisible(true), Guid("58700E14-3EEA-46AA-9A0F-6421F9F1B63A")]
     public interface IKNmPmofs
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string servidor, string servicio);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         DateTime BuscarFechaServidor();
