@@ -265,10 +265,9 @@ namespace AppServerClient
             try
             {
                 g_data_in = p_data_in;
-                var in1 = (object[])p_data_in;
 
                 object[] out1;
-                var result = com.ProgramLogin(in1, out out1, out p_txtError);
+                var result = com.ProgramLogin((object[])p_data_in, out out1, out p_txtError);
                 p_data_out = out1;
 
                 return result;
@@ -383,10 +382,9 @@ namespace AppServerClient
         {
             try
             {
-                var in1 = (object[])pArrPrograma;
 
                 object[] out1;
-                com.BuscarPathProgramaArreglo(in1, pStParams, pStTipUsua, pStCodUsua, out out1);
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out out1);
                 pDataOUT = out1;
             }
             catch (FaultException ex)
@@ -410,11 +408,8 @@ namespace AppServerClient
         {
             try
             {
-                var in1 = (object[])pDataIN;
 
-                var result = com.GenerarRMT(in1);
-
-                return result;
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -437,8 +432,7 @@ namespace AppServerClient
         {
             try
             {
-                var in1 = (object[])pDataIN;
-                com.AsignaEmpresa(in1);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -461,9 +455,8 @@ namespace AppServerClient
         {
             try
             {
-                var in1 = (object[])pDataIN;
                 object[] out1;
-                var result =  com.EjecutarSQL(in1, out out1, out pStError);
+                var result = com.EjecutarSQL((object[])pDataIN, out out1, out pStError);
                 pDataOUT = out1;
                 return result;
             }
@@ -474,9 +467,8 @@ namespace AppServerClient
             catch (CommunicationException)
             {
                 InicializaServer();
-                var in1 = (object[])pDataIN;
                 object[] out1;
-                var result = com.EjecutarSQL(in1, out out1, out pStError);
+                var result = com.EjecutarSQL((object[])pDataIN, out out1, out pStError);
                 pDataOUT = out1;
                 return result;
             }
@@ -494,9 +486,8 @@ namespace AppServerClient
         {
             try
             {
-                var in1 = (object[])pDataIn;
                 object[] out1;
-                var result = com.Progreso(in1, out out1, out pStError);
+                var result = com.Progreso((object[])pDataIn, out out1, out pStError);
                 pDataOut = out1;
                 return result;
             }
@@ -507,18 +498,16 @@ namespace AppServerClient
             catch (CommunicationException)
             {
                 InicializaServer();
-                var in1 = (object[])pDataIn;
                 object[] out1;
-                var result = com.Progreso(in1, out out1, out pStError);
+                var result = com.Progreso((object[])pDataIn, out out1, out pStError);
                 pDataOut = out1;
                 return result;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
-                var in1 = (object[])pDataIn;
                 object[] out1;
-                var result = com.Progreso(in1, out out1, out pStError);
+                var result = com.Progreso((object[])pDataIn, out out1, out pStError);
                 pDataOut = out1;
                 return result;
             }
@@ -531,9 +520,8 @@ namespace AppServerClient
         {
             try
             {
-                var in1 = (object[])pDataIn;
                 object[] out1;
-                var result = com.Procesar(in1, out out1, out pStError);
+                var result = com.Procesar((object[])pDataIn, out out1, out pStError);
                 pDataOut = out1;
                 return result;
             }
