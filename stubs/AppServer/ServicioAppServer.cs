@@ -1,5 +1,5 @@
 // Stand-in del servidor de aplicaciones Kactus: no es el servidor del fabricante ni su base de datos.
-// Atiende el contrato IAppServerService por WCF (net.tcp, sin seguridad, una sesión por cliente) y
+// Atiende el contrato IAppServerService por WCF (net.tcp con seguridad de transporte, una sesión por cliente) y
 // calcula cada respuesta a partir de la petición, para que AppServerClient pueda ejecutarse aquí.
 using System;
 using System.Collections.Concurrent;
