@@ -382,7 +382,6 @@ namespace AppServerClient
         {
             try
             {
-
                 object[] out1;
                 com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out out1);
                 pDataOUT = out1;
@@ -408,7 +407,6 @@ namespace AppServerClient
         {
             try
             {
-
                 return com.GenerarRMT((object[])pDataIN);
             }
             catch (FaultException ex)
